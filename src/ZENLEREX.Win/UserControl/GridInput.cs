@@ -1,0 +1,34 @@
+using System;
+using System.Windows.Forms;
+using C1.Win.C1FlexGrid;
+
+namespace ZENLEREX.Win.UserControl
+{
+	/// <summary>
+	/// 单据明细录入表格：操作员修改单元格后触发 RowChange。
+	/// </summary>
+	public class GridInput : C1FlexGrid
+	{
+		public delegate void RowChangeEventHandler(object sender, RowChangeEventArgs e);
+
+		public class RowChangeEventArgs : EventArgs
+		{
+			public RowChangeEventArgs(int row, string columnName)
+			{
+				Row = row;
+				ColumnName = columnName;
+			}
+
+			public int Row { get; private set; }
+			public string ColumnName { get; private set; }
+		}
+
+		public event RowChangeEventHandler RowChange;
+
+		protected override void OnCellEndEdit(DataGridViewCellEventArgs e)
+		{
+			base.OnCellEndEdit(e);
+			if (RowChange != null) RowChange(this, new RowChangeEventArgs(e.RowIndex + Rows.Fixed, Columns[e.ColumnIndex].Name));
+		}
+	}
+}
