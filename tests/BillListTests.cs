@@ -12,12 +12,18 @@ namespace ZENLEREX.Tests
 	{
 		public static readonly string Month = DateTime.Now.ToString("yyyyMM");
 
-		/// <summary>Bills 1 (01, old), 2 (02, checked, one line), 3 (01, one line); the list window open.</summary>
-		internal static Chhs_StartInputBillList List()
+		/// <summary>Bills 1 (01, old), 2 (02, checked, one line), 3 (01, one line).</summary>
+		internal static void Seed()
 		{
 			ServerOperation.Execute("INSERT INTO InOutMain VALUES (1, 1300, '2000010001', '01', '2000-01-05', NULL, NULL, NULL), "
 				+ "(2, 1300, @p0 || '0001', '02', '2026-12-01', '实际价', 'admin', '2026-12-02'), (3, 1300, @p0 || '0002', '01', '2026-12-09', NULL, NULL, NULL)", Month);
 			ServerOperation.Execute("INSERT INTO InOutDetail (InOutMainID, MaterialCode, FactInQuantity) VALUES (2, 'M2', 5), (3, 'M3', 2)");
+		}
+
+		/// <summary>The list window open on the seeded bills.</summary>
+		internal static Chhs_StartInputBillList List()
+		{
+			Seed();
 			Chhs_StartInputBillList list = new Chhs_StartInputBillList();
 			list.Show();
 			return list;
