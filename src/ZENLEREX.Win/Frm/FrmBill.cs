@@ -23,7 +23,7 @@ namespace ZENLEREX.Win.Frm
 			toolBarBase.ImageList = imageListBase;
 			headPanel.Dock = DockStyle.Top;
 			headPanel.AutoSize = true;
-			headPanel.ColumnCount = 8;
+			headPanel.ColumnCount = 6;
 			gridInput.Dock = DockStyle.Fill;
 			Controls.AddRange(new Control[] { gridInput, headPanel });
 			gridInput.BringToFront();

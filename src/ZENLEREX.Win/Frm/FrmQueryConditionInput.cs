@@ -27,10 +27,17 @@ namespace ZENLEREX.Win.Frm
 			OkButton.Text = "确定";
 			DefaultButton.Text = "默认";
 			OkButton.Visible = DefaultButton.Visible = false;
-			OkButton.Anchor = DefaultButton.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
+			Controls.AddRange(new Control[] { inputPanel, OkButton, DefaultButton });
+		}
+
+		/// <summary>
+		/// 按钮置于右下角。
+		/// </summary>
+		protected override void OnLoad(System.EventArgs e)
+		{
 			OkButton.Location = new Point(ClientSize.Width - 170, ClientSize.Height - 35);
 			DefaultButton.Location = new Point(ClientSize.Width - 85, ClientSize.Height - 35);
-			Controls.AddRange(new Control[] { inputPanel, OkButton, DefaultButton });
+			base.OnLoad(e);
 		}
 
 		/// <summary>录入框的录入样式代码</summary>
