@@ -51,9 +51,12 @@ namespace ZENLEREX.Tests
 				.Invoke(form.toolBarBase, new object[] { new ToolBarButtonClickEventArgs(button) });
 		}
 
+		/// <summary>A key pressed in the window: its command keys first, then its KeyDown.</summary>
 		public static void Key(Form form, Keys key)
 		{
-			typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { new KeyEventArgs(key) });
+			MethodInfo command = typeof(Form).GetMethod("ProcessCmdKey", BindingFlags.NonPublic | BindingFlags.Instance);
+			if (!(bool)command.Invoke(form, new object[] { new Message(), key }))
+				typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { new KeyEventArgs(key) });
 		}
 
 		public static Control Find(Form form, string name)

@@ -16,13 +16,14 @@ namespace ZENLEREX.Win.Common
 			FormBorderStyle = FormBorderStyle.FixedDialog;
 			StartPosition = FormStartPosition.CenterScreen;
 			MinimizeBox = MaximizeBox = ShowInTaskbar = false;
-			ClientSize = new Size(360, 120);
 			Icon iconImage = icon == MessageBoxIcon.Error ? SystemIcons.Error : icon == MessageBoxIcon.Question ? SystemIcons.Question
 				: icon == MessageBoxIcon.Warning ? SystemIcons.Warning : SystemIcons.Information;
 			Controls.Add(new PictureBox { Image = iconImage.ToBitmap(), Location = new Point(16, 16), Size = new Size(32, 32) });
 			MessageLabel.Text = text;
 			MessageLabel.Location = new Point(60, 16);
-			MessageLabel.Size = new Size(290, 60);
+			MessageLabel.MaximumSize = new Size(290, 0);
+			MessageLabel.AutoSize = true;
+			ClientSize = new Size(360, MessageLabel.PreferredHeight + 80);
 			Controls.Add(MessageLabel);
 			FlowLayoutPanel buttonPanel = new FlowLayoutPanel { Dock = DockStyle.Bottom, FlowDirection = FlowDirection.RightToLeft, Height = 36 };
 			Controls.Add(buttonPanel);

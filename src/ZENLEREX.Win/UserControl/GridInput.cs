@@ -5,7 +5,7 @@ using C1.Win.C1FlexGrid;
 namespace ZENLEREX.Win.UserControl
 {
 	/// <summary>
-	/// 单据明细录入表格：操作员修改单元格后触发 RowChange。
+	/// 单据明细录入表格：操作员修改单元格的值后触发 RowChange。
 	/// </summary>
 	public class GridInput : C1FlexGrid
 	{
@@ -24,11 +24,19 @@ namespace ZENLEREX.Win.UserControl
 		}
 
 		public event RowChangeEventHandler RowChange;
+		private object beginEditValue;
+
+		protected override void OnCellBeginEdit(DataGridViewCellCancelEventArgs e)
+		{
+			base.OnCellBeginEdit(e);
+			beginEditValue = this[e.RowIndex + Rows.Fixed, Columns[e.ColumnIndex].Name];
+		}
 
 		protected override void OnCellEndEdit(DataGridViewCellEventArgs e)
 		{
 			base.OnCellEndEdit(e);
-			if (RowChange != null) RowChange(this, new RowChangeEventArgs(e.RowIndex + Rows.Fixed, Columns[e.ColumnIndex].Name));
+			string columnName = Columns[e.ColumnIndex].Name;
+			if (RowChange != null && !Equals(beginEditValue, this[e.RowIndex + Rows.Fixed, columnName])) RowChange(this, new RowChangeEventArgs(e.RowIndex + Rows.Fixed, columnName));
 		}
 	}
 }
