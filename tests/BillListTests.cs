@@ -15,8 +15,8 @@ namespace ZENLEREX.Tests
 		/// <summary>Bills 1 (01, old), 2 (02, checked, one line), 3 (01, one line).</summary>
 		internal static void Seed()
 		{
-			ServerOperation.Execute("INSERT INTO InOutMain VALUES (1, 1300, '012000010001', '01', '2000-01-05', NULL, NULL, NULL), "
-				+ "(2, 1300, '02' || @p0 || '0001', '02', '2026-12-01', '实际价', 'admin', '2026-12-02'), (3, 1300, '01' || @p0 || '0001', '01', '2026-12-09', NULL, NULL, NULL)", Month);
+			ServerOperation.Execute("INSERT INTO InOutMain VALUES (1, 1300, '2000010001', '01', '2000-01-05', NULL, NULL, NULL), "
+				+ "(2, 1300, @p0 || '0001', '02', '2026-12-01', '实际价', 'admin', '2026-12-02'), (3, 1300, @p0 || '0002', '01', '2026-12-09', NULL, NULL, NULL)", Month);
 			ServerOperation.Execute("INSERT INTO InOutDetail (InOutMainID, MaterialCode, FactInQuantity) VALUES (2, 'M2', 5), (3, 'M3', 2)");
 		}
 
@@ -48,7 +48,7 @@ namespace ZENLEREX.Tests
 				Chhs_StartInputBillList list = List();
 				Query(list, qc => { ((InputComboBox)Ui.Find(qc, "CompanyID")).SelectedValue = "01"; Ui.Find(qc, "BillDateFrom").Text = "2026/12/1"; });
 				Assert.Equal(2, list.gridQuery1.Rows.Count);
-				Assert.Equal("01" + Month + "0001", list.gridQuery1[1, "InOutCode"]);
+				Assert.Equal(Month + "0002", list.gridQuery1[1, "InOutCode"]);
 				Assert.Equal("查询条件：日期从=2026/12/1  公司=总公司  ", list.TitleBar.Controls["QueryCondition"].Text);
 			}
 		}
@@ -96,12 +96,12 @@ namespace ZENLEREX.Tests
 				});
 				Ui.Click(list, "AddButton");
 				Assert.Equal("4", id);
-				Assert.Equal("01" + Month + "0002", code);
+				Assert.Equal(Month + "0003", code);
 				Assert.Equal(2, state);
 				Assert.Equal(4, list.gridQuery1.Rows.Count);
 				Ui.Click(list, "RefreshButton");
 				Assert.Equal(5, list.gridQuery1.Rows.Count);
-				Assert.Equal(code, list.gridQuery1[3, "InOutCode"]);
+				Assert.Equal(code, list.gridQuery1[4, "InOutCode"]);
 			}
 		}
 
@@ -116,9 +116,9 @@ namespace ZENLEREX.Tests
 				Ui.Click(list, "BrowseButton");
 				Assert.Null(opened);
 				Query(list, qc => { });
-				Select(list, 3);
+				Select(list, 2);
 				Ui.Click(list, "BrowseButton");
-				Assert.Equal("2 02" + Month + "0001 admin", opened);
+				Assert.Equal("2 " + Month + "0001 admin", opened);
 			}
 		}
 
@@ -129,13 +129,13 @@ namespace ZENLEREX.Tests
 			{
 				Chhs_StartInputBillList list = List();
 				Query(list, qc => { });
-				Select(list, 3);
+				Select(list, 2);
 				string copy = null;
 				Ui.WhenShown<Chhs_StartInputBill>(bill => copy = string.Join(" ", bill.OperationState, bill.FindControl("InOutMainID").Text, bill.FindControl("InOutCode").Text,
 					((InputComboBox)bill.FindControl("CompanyID")).SelectedValue, bill.FindControl("BillDate").Text, bill.FindControl("Checker").Text + "|" + bill.FindControl("CheckDate").Text,
 					bill.GetBillData.Tables["Detail"].Rows[0]["MaterialCode"]));
 				Ui.Click(list, "CopyButton");
-				Assert.Equal("0 4 01" + Month + "0002 02 2026-12-01 | M2", copy);
+				Assert.Equal("0 4 " + Month + "0003 02 2026-12-01 | M2", copy);
 			}
 		}
 
@@ -178,22 +178,22 @@ namespace ZENLEREX.Tests
 				List();
 				Func<string[], int> count = condition => ServerOperation.Run("Chhs_StartInputBill_ConditionQuery", Para(condition)).Tables["ReturnTable"].Rows.Count;
 				Assert.Equal(3, count(new string[0]));
-				Assert.Equal(1, count(new[] { "InOutCode", "02" + Month, "BillDateFrom", "2026-01-01" }));
+				Assert.Equal(1, count(new[] { "InOutCode", Month + "0001", "BillDateFrom", "2026-01-01" }));
 				Assert.Equal(2, count(new[] { "BillDateFrom", "2000-01-05", "BillDateTo", "2026-12-01" }));
 				Assert.Equal(2, count(new[] { "CompanyID", "01" }));
 			}
 		}
 
 		[Fact]
-		public void BillCodesNumberOnPerTypeCompanyAndMonth()
+		public void BillCodesNumberOnPerTypeAndMonth()
 		{
 			using (new Ui())
 			{
 				List();
 				Func<string[], string> code = condition => ServerOperation.Run("GetBillIdCode", Para(condition)).Tables[0].Rows[0]["BillID"] + " " + ServerOperation.Run("GetBillIdCode", Para(condition)).Tables[0].Rows[0]["BillCode"];
-				Assert.Equal("4 02" + Month + "0002", code(new[] { "BillType", "1300", "CompanyID", "02", "BillDate", DateTime.Now.ToString("yyyy-MM-dd") }));
-				Assert.Equal("4 012000010002", code(new[] { "BillType", "1300", "CompanyID", "01", "BillDate", "2000-01-31" }));
-				Assert.Equal("4 QC012000020001", code(new[] { "BillType", "1300", "CompanyID", "01", "BillDate", "2000-02-01", "Prefix", "QC" }));
+				Assert.Equal("4 " + Month + "0003", code(new[] { "BillType", "1300", "CompanyID", "02", "BillDate", DateTime.Now.ToString("yyyy-MM-dd") }));
+				Assert.Equal("4 2000010002", code(new[] { "BillType", "1300", "CompanyID", "01", "BillDate", "2000-01-31" }));
+				Assert.Equal("4 QC2000020001", code(new[] { "BillType", "1300", "CompanyID", "01", "BillDate", "2000-02-01", "Prefix", "QC" }));
 			}
 		}
 

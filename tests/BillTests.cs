@@ -147,7 +147,7 @@ namespace ZENLEREX.Tests
 					Ui.Click(bill, button);
 					codes += bill.FindControl("InOutMainID").Text;
 				}
-				Assert.Equal("1322312", codes);
+				Assert.Equal("1233213", codes);
 			}
 		}
 
@@ -179,7 +179,7 @@ namespace ZENLEREX.Tests
 				Chhs_StartInputBill bill = Bill(2, "3");
 				Ui.Key(bill, Keys.F5);
 				Assert.Equal(0, bill.OperationState);
-				Assert.Equal("4 01" + BillListTests.Month + "0002", bill.FindControl("InOutMainID").Text + " " + bill.FindControl("InOutCode").Text);
+				Assert.Equal("4 " + BillListTests.Month + "0003", bill.FindControl("InOutMainID").Text + " " + bill.FindControl("InOutCode").Text);
 				Assert.Equal(0, bill.GetBillData.Tables["Detail"].Rows.Count);
 			}
 		}

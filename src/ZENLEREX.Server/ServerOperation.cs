@@ -107,12 +107,12 @@ namespace ZENLEREX.Server
 		}
 
 		/// <summary>
-		/// 新单据ID(全部出入库单的最大ID加一)与单据号(前缀+公司ID+年月+该类型当月的四位流水号)。
+		/// 新单据ID(全部出入库单的最大ID加一)与单据号(前缀+年月+该类型当月的四位流水号，各公司连续编号，单据号不重复)。
 		/// </summary>
 		public static DataSet GetBillIdCode(DataSet para)
 		{
 			string date = Condition(para, "BillDate");
-			string prefix = Condition(para, "Prefix") + Condition(para, "CompanyID") + (date == null ? DateTime.Now : DateTime.Parse(date)).ToString("yyyyMM");
+			string prefix = Condition(para, "Prefix") + (date == null ? DateTime.Now : DateTime.Parse(date)).ToString("yyyyMM");
 			return Result(Query("SELECT (SELECT IFNULL(MAX(InOutMainID), 0) + 1 FROM InOutMain) AS BillID, "
 				+ "@p1 || SUBSTR('000' || (IFNULL(MAX(CAST(SUBSTR(InOutCode, LENGTH(@p1) + 1) AS INTEGER)), 0) + 1), -4) AS BillCode "
 				+ "FROM InOutMain WHERE BillType = @p0 AND InOutCode LIKE @p1 || '%'", Condition(para, "BillType"), prefix));
