@@ -52,6 +52,14 @@ namespace ZENLEREX.Win.Common
 		{
 			DataSet para = new DataSet();
 			if (condition != null) para.Tables.Add(condition.Copy());
+			return ServerRun(operationCode, para, out ds);
+		}
+
+		/// <summary>
+		/// 以参数数据集执行服务器操作；失败时 ds 的 Exception 表含错误信息。
+		/// </summary>
+		public static bool ServerRun(string operationCode, DataSet para, out DataSet ds)
+		{
 			ds = ServerOperation.Run(operationCode, para);
 			return ds.Tables["Exception"] == null;
 		}

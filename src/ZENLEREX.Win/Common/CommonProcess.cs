@@ -45,7 +45,7 @@ namespace ZENLEREX.Win.Common
 				if (input is InputComboBox)
 				{
 					DataSet company;
-					CommonFunction.ServerRun("Company", null, out company);
+					CommonFunction.ServerRun("Company", CommonFunction.NewCondition(), out company);
 					InputComboBox comboBox = (InputComboBox)input;
 					comboBox.DisplayMember = "CompanyName";
 					comboBox.ValueMember = "CompanyID";

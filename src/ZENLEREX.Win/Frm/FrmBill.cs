@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using System.Windows.Forms;
-using ZENLEREX.Server;
 using ZENLEREX.Win.Common;
 using ZENLEREX.Win.UserControl;
 
@@ -197,8 +196,7 @@ namespace ZENLEREX.Win.Frm
 		/// </summary>
 		public bool SaveOperation(string operationCode, DataSet para, out DataSet ds)
 		{
-			ds = ServerOperation.Run(operationCode, para);
-			if (ds.Tables["Exception"] != null) return false;
+			if (!CommonFunction.ServerRun(operationCode, para, out ds)) return false;
 			QueryCondition = CommonFunction.NewCondition(QueryConditionObjectCode, FindControl(BillIDObjectCode).Text);
 			return true;
 		}
