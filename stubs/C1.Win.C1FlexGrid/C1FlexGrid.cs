@@ -32,6 +32,28 @@ namespace C1.Win.C1FlexGrid
 			set { base.Rows[row - Rows.Fixed].Cells[column].Value = value; }
 		}
 
+		protected override void OnCellBeginEdit(DataGridViewCellCancelEventArgs e)
+		{
+			base.OnCellBeginEdit(e);
+			OnStartEdit(new RowColEventArgs(e.RowIndex + Rows.Fixed, e.ColumnIndex));
+		}
+
+		/// <summary>开始编辑单元格时调用。</summary>
+		protected virtual void OnStartEdit(RowColEventArgs e)
+		{
+		}
+
+		protected override void OnCellEndEdit(DataGridViewCellEventArgs e)
+		{
+			base.OnCellEndEdit(e);
+			OnAfterEdit(new RowColEventArgs(e.RowIndex + Rows.Fixed, e.ColumnIndex));
+		}
+
+		/// <summary>单元格编辑结束、值已写入后调用。</summary>
+		protected virtual void OnAfterEdit(RowColEventArgs e)
+		{
+		}
+
 		public class RowCollection
 		{
 			private DataGridView grid;
@@ -57,5 +79,18 @@ namespace C1.Win.C1FlexGrid
 				}
 			}
 		}
+	}
+
+	public class RowColEventArgs : EventArgs
+	{
+		public RowColEventArgs(int row, int col)
+		{
+			Row = row;
+			Col = col;
+		}
+
+		/// <summary>行(含固定行)。</summary>
+		public int Row { get; private set; }
+		public int Col { get; private set; }
 	}
 }

@@ -1,5 +1,4 @@
 using System;
-using System.Windows.Forms;
 using C1.Win.C1FlexGrid;
 
 namespace ZENLEREX.Win.UserControl
@@ -26,17 +25,17 @@ namespace ZENLEREX.Win.UserControl
 		public event RowChangeEventHandler RowChange;
 		private object beginEditValue;
 
-		protected override void OnCellBeginEdit(DataGridViewCellCancelEventArgs e)
+		protected override void OnStartEdit(RowColEventArgs e)
 		{
-			base.OnCellBeginEdit(e);
-			beginEditValue = this[e.RowIndex + Rows.Fixed, Columns[e.ColumnIndex].Name];
+			base.OnStartEdit(e);
+			beginEditValue = this[e.Row, Columns[e.Col].Name];
 		}
 
-		protected override void OnCellEndEdit(DataGridViewCellEventArgs e)
+		protected override void OnAfterEdit(RowColEventArgs e)
 		{
-			base.OnCellEndEdit(e);
-			string columnName = Columns[e.ColumnIndex].Name;
-			if (RowChange != null && !Equals(beginEditValue, this[e.RowIndex + Rows.Fixed, columnName])) RowChange(this, new RowChangeEventArgs(e.RowIndex + Rows.Fixed, columnName));
+			base.OnAfterEdit(e);
+			string columnName = Columns[e.Col].Name;
+			if (RowChange != null && !Equals(beginEditValue, this[e.Row, columnName])) RowChange(this, new RowChangeEventArgs(e.Row, columnName));
 		}
 	}
 }
