@@ -252,19 +252,19 @@ namespace ZENLEREX.Client.Chhs
 		{
 			switch (OperationState)
 			{
-				case 0:	// 新增状态
+				case (int)BaseClassFrm.enumOperationState.InsertState:	// 新增状态
 					AddButton.Enabled = false;UpdateButton.Enabled = false;DelButton.Enabled = false;
 					SaveButton.Enabled = true;QuitButton.Enabled = true;
 					HeadRowButton.Enabled = false;TopRowButton.Enabled = false;DownRowButton.Enabled = false;EndRowButton.Enabled = false;
 					CheckButton.Enabled = false;AbandonCheckButton.Enabled = false;
 					break;
-				case 1:	// 修改状态
+				case (int)BaseClassFrm.enumOperationState.UpdateState:	// 修改状态
 					AddButton.Enabled = false;UpdateButton.Enabled = false;DelButton.Enabled = false;
 					SaveButton.Enabled = true;QuitButton.Enabled = true;
 					HeadRowButton.Enabled = false;TopRowButton.Enabled = false;DownRowButton.Enabled = false;EndRowButton.Enabled = false;
 					CheckButton.Enabled = false;AbandonCheckButton.Enabled = false;
 					break;
-				case 2:	// 显示状态
+				case (int)BaseClassFrm.enumOperationState.ShowOnlyOneState:	// 显示状态
 					AddButton.Enabled = true;UpdateButton.Enabled = true;DelButton.Enabled = true;
 					SaveButton.Enabled = false;QuitButton.Enabled = false;
 					HeadRowButton.Enabled = true;TopRowButton.Enabled = true;DownRowButton.Enabled = true;EndRowButton.Enabled = true;
@@ -301,7 +301,7 @@ namespace ZENLEREX.Client.Chhs
             }
 			else
 			{
-				if (OperationState==2) BillInputControlResume();
+				if (OperationState==(int)BaseClassFrm.enumOperationState.ShowOnlyOneState) BillInputControlResume();
 				if (ds!=null) MessageWindow.Show(ds.Tables["Exception"].Rows[0]["Message"].ToString().Trim(), StaticVariable.MessageBoxTitle,MessageBoxButtons.OK, MessageBoxIcon.Error);
 			}
 		}
@@ -382,7 +382,7 @@ namespace ZENLEREX.Client.Chhs
 			}
 			else
 			{
-				OperationState = 1;
+				OperationState = (int)BaseClassFrm.enumOperationState.UpdateState;
 			}
 		}
 

@@ -182,7 +182,7 @@ namespace ZENLEREX.Client.Chhs
 		
 			FormBill.QueryCondition	= BrowseRowQueryCondition;
 			FormBill.QueryData		= QueryReturnTable;
-			FormBill.OperationState	= 0;
+			FormBill.OperationState	= (int)BaseClassFrm.enumOperationState.InsertState;
 
 			if( MdiParent != null )
 			{
@@ -272,7 +272,7 @@ namespace ZENLEREX.Client.Chhs
 
 		private void gridBaseSetQuery_DoubleClick(object sender, System.EventArgs e)
 		{
-			BrowseRowOperation(2,false);
+			BrowseRowOperation((int)BaseClassFrm.enumOperationState.ShowOnlyOneState,false);
 
 		}
 
@@ -297,14 +297,14 @@ namespace ZENLEREX.Client.Chhs
 					/// <summary>
 					/// 新增单据(根据当前单据操作)
 					/// </summary>					
-					BrowseRowOperation(0,true);
+					BrowseRowOperation((int)BaseClassFrm.enumOperationState.InsertState,true);
 					break;
 
 				case "AddButton" :
 					AddRowOperation();
 					break;
 				case "BrowseButton" :
-					BrowseRowOperation(2,false);
+					BrowseRowOperation((int)BaseClassFrm.enumOperationState.ShowOnlyOneState,false);
 					break;
 				case "RefreshButton":
 					/// <summary>
@@ -382,7 +382,7 @@ namespace ZENLEREX.Client.Chhs
 								return;
 							}
 							/// 拷贝单据
-							BrowseRowOperation(0,true);
+							BrowseRowOperation((int)BaseClassFrm.enumOperationState.InsertState,true);
 						}
 					}
 					break;
