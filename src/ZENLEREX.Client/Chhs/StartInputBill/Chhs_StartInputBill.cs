@@ -493,10 +493,10 @@ namespace ZENLEREX.Client.Chhs
 		/// </summary>
 		private void GetBillIdCodeOperation()
 		{
-			InputComboBox fci = (InputComboBox)FindControl("CompanyID");
-			if (fci.SelectedValue==null) return;
+			InputComboBox companyInput = (InputComboBox)FindControl("CompanyID");
+			if (companyInput.SelectedValue==null) return;
 			string newBillID,newBillCode;
-			if (GetBillIdCode(fci.SelectedValue.ToString(), BillIdNumberCode, FindControl("BillDate").Text, "", false, out newBillID, out newBillCode))
+			if (GetBillIdCode(companyInput.SelectedValue.ToString(), BillIdNumberCode, FindControl("BillDate").Text, "", false, out newBillID, out newBillCode))
 			{
 				FindControl(BillCodeObjectCode).Text=newBillCode;
 				FindControl(BillIDObjectCode).Text=newBillID;

@@ -401,7 +401,7 @@ namespace ZENLEREX.Client.Chhs
 			if( KeyString == "" )
 				return true;
 
-			string TableString = "Chhs_StartInput_Edit";
+			string securId = "Chhs_StartInput_Edit";
 
 			switch( KeyString )
 			{
@@ -410,14 +410,14 @@ namespace ZENLEREX.Client.Chhs
 					/// <summary>
 					/// 组件拷贝权限
 					/// </summary>					
-					return CommonFunction.Security( TableString );
+					return CommonFunction.Security( securId );
 				}
 				case "AddButton" :
 				{
 					/// <summary>
 					/// 增加权限
 					/// </summary>
-					return CommonFunction.Security( TableString );
+					return CommonFunction.Security( securId );
 				}
 			}
 
