@@ -422,7 +422,7 @@ namespace ZENLEREX.Client.Chhs
 			if (CheckOperation(ServerCheckOperationObjectCode,thisQueryCondition,out ds))
 			{
 				FindControl(CheckObjectCode).Text = StaticVariable.OperationUserCode;
-				FindControl("CheckerName").Text = StaticVariable.OperationUserName.ToString();
+				FindControl("CheckerName").Text = StaticVariable.OperationUserName;
 				FindControl("CheckDate").Text=StaticVariable.NewDateTime.ToString();
 				ToolStateData();
 			}
@@ -578,7 +578,7 @@ namespace ZENLEREX.Client.Chhs
 		{
 			GridInput gi=(GridInput)sender;
 			string sPriceMode="";
-			if ((FindControl("PriceMode").Text!="") && (FindControl("PriceMode").Text!=null)) sPriceMode=FindControl("PriceMode").Text.ToString().Trim();
+			if ((FindControl("PriceMode").Text!="") && (FindControl("PriceMode").Text!=null)) sPriceMode=FindControl("PriceMode").Text.Trim();
 			if (e.ColumnName!="") ChangeGridRowCol(gi, e.Row, e.ColumnName);
 		}
 
@@ -666,12 +666,12 @@ namespace ZENLEREX.Client.Chhs
 		{
 			if (sColName=="FactInQuantity") 
 			{
-				decimal dQuantity=new decimal(0);
+				decimal dQuantity=0;
 				if (_GridInput[iRow,"FactInQuantity"] != null) dQuantity=decimal.Parse(_GridInput[iRow,"FactInQuantity"].ToString());
-				decimal dFactPrice=new decimal(0);
+				decimal dFactPrice=0;
 				if (_GridInput[iRow,"FactPrice"] != null) dFactPrice=decimal.Parse(_GridInput[iRow,"FactPrice"].ToString());
 
-				decimal dPlanPrice=new decimal(0);
+				decimal dPlanPrice=0;
 				if (_GridInput[iRow,"PlanPrice"] != null) dPlanPrice=decimal.Parse(_GridInput[iRow,"PlanPrice"].ToString());
 
 				//实入金额
@@ -686,9 +686,9 @@ namespace ZENLEREX.Client.Chhs
 			}
 			if (sColName=="FactPrice") 
 			{
-				decimal dQuantity=new decimal(0);
+				decimal dQuantity=0;
 				if (_GridInput[iRow,"FactInQuantity"] != null) dQuantity=decimal.Parse(_GridInput[iRow,"FactInQuantity"].ToString());
-				decimal dFactPrice=new decimal(0);
+				decimal dFactPrice=0;
 				if (_GridInput[iRow,"FactPrice"] != null) dFactPrice=decimal.Parse(_GridInput[iRow,"FactPrice"].ToString());
 				
 				//实入金额
@@ -699,9 +699,9 @@ namespace ZENLEREX.Client.Chhs
 
 			if (sColName=="FactInMoney") 
 			{
-				decimal dQuantity=new decimal(0);
+				decimal dQuantity=0;
 				if (_GridInput[iRow,"FactInQuantity"] != null) dQuantity=decimal.Parse(_GridInput[iRow,"FactInQuantity"].ToString());
-				decimal dFactMoney=new decimal(0);
+				decimal dFactMoney=0;
 				if (_GridInput[iRow,"FactInMoney"] != null) dFactMoney=decimal.Parse(_GridInput[iRow,"FactInMoney"].ToString());
 
 				//实入单价
@@ -717,11 +717,11 @@ namespace ZENLEREX.Client.Chhs
 			if (sColName=="MaterialCode")
 			{
 				//计划单价
-				decimal dPlanPrice=new decimal(0);
+				decimal dPlanPrice=0;
 				if (_GridInput[iRow,"PlanPrice"] != null) dPlanPrice=decimal.Parse(_GridInput[iRow,"PlanPrice"].ToString());
 				if(dPlanPrice==0) _GridInput[iRow,"PlanPrice"]=null;
 				
-				decimal dQuantity=new decimal(0);
+				decimal dQuantity=0;
 				if (_GridInput[iRow,"FactInQuantity"] != null) dQuantity=decimal.Parse(_GridInput[iRow,"FactInQuantity"].ToString());
 				
 				//计划金额

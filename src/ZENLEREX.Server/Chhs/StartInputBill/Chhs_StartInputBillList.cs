@@ -246,8 +246,7 @@ namespace ZENLEREX.Client.Chhs
 				{	
 					//将用户所输入的查询条件拷贝给浏览查询条件
 					QueryCondition=QueryConditionInput.QueryCondition;
-					CommonProcess commonProcess5 = new CommonProcess();
-					commonProcess5.BrowseRowData(TitleBar, "QueryCondition", QueryConditionInput.TitleCondition);
+					new CommonProcess().BrowseRowData(TitleBar, "QueryCondition", QueryConditionInput.TitleCondition);
 					if (QueryCondition!=null)
 					{
 						//如果带着查询条件所进行的一次查询
@@ -387,7 +386,6 @@ namespace ZENLEREX.Client.Chhs
 					}
 					break;
 			}
-			;
 
 		}
 

@@ -72,9 +72,8 @@ namespace ZENLEREX.Client.Chhs
 
         private void OkButton_Click(object sender, System.EventArgs e)
         {
-            bool bRet=CreateQueryConditionString();
-            if(bRet)
-                this.Close();;
+            if(CreateQueryConditionString())
+                this.Close();
         }
 		#endregion
 
